@@ -10,31 +10,14 @@ using System.Resources;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml;
-using ArchitectureLayer;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.DataModel;
-using ArchitectureLayer.DataModel.DataModelService.OperableItems;
-using ArchitectureLayer.DataModel.DataModelService.Requests;
-using ArchitectureLayer.Parameters;
 using ArchitectureLayer.Services;
-using GUIDeviceLibrary.Communication.CommunicationReportServices;
 using GUIDeviceLibrary.TopologyPanel;
 using GUIDeviceLibrary.TopologyPanel.TopologyControls;
-using GUIDeviceLibrary.TopologyPanel.TopologyControls.FaultBehavior;
-using GUIDeviceLibrary.TopologyPanel.TopologyControls.Settings;
-using GUIDeviceLibrary.TopologyPanel.TopologyControls.TopologyAlert;
-using GUILibrary;
 using GUILibraryInterfaces.BasicControls;
 using GUILibraryInterfaces.Common;
 using GUILibraryInterfaces.Common.PropertyModel;
-using GUILibraryInterfaces.Communication.CommunicationService;
-using GUILibraryInterfaces.ParameterComposer.ParameterDrivenValue;
-using GUILibraryInterfaces.ParameterComposer.ParameterService;
-using GUILibraryInterfaces.Services.LowCom.Common.OptionDevicecription;
-using GUILibraryInterfaces.TopologyService;
-using GUITopologyInterface;
 using Linker;
-using ParametersManager;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
@@ -224,6 +207,7 @@ namespace ATV61TopologyPanel
         /// Set once the partial factory warning is accepted; suppresses further prompts.
         /// </summary>
         bool isPartialFactoryMsgShown = false;
+        bool updatingSlotLists = false;
 
         /// <summary>
         /// Set when a filter change was not accepted in MODIFY; consumed by SetNotifierImages.
@@ -822,8 +806,16 @@ namespace ATV61TopologyPanel
             // Slot2 is rebuilt first, against Slot1's current selection. Slot1 is then rebuilt
             // against the text Slot2 was restored to. Each slot filters on the other's Text, so
             // swapping these calls changes which groups survive.
+            // Mono's CurrencyManager.Refresh raises SelectedIndexChanged, whose handler comes back
+            // here; the rebuild already under way is not started again.
+            if (updatingSlotLists)
+            {
+                return;
+            }
+            updatingSlotLists = true;
             UpdateOptionBoardSlotList(this.comboBoxSlot2);
             UpdateOptionBoardSlotList(this.comboBoxSlot1);
+            updatingSlotLists = false;
         }
 
         private void UpdateOptionBoardSlotList(ComboBox comboBox)
@@ -966,6 +958,8 @@ namespace ATV61TopologyPanel
                 // Restores the selection by text, so the previous board stays selected when it is
                 // still offered, even if its index moved.
                 cm.Position = newItems.IndexOf(previousText);
+                // Mono's Refresh leaves the combo without a selection even where the position stays.
+                comboBox.SelectedIndex = cm.Position;
         }
 
 
@@ -1353,7 +1347,7 @@ namespace ATV61TopologyPanel
 
                 args.Add(windowMsg);
                 PartialFactorySettingSafetyWarning.ModalResult res = PartialFactorySettingSafetyWarning.ShowModal(this.kernel, (object)args);
-                if (res == PartialFactorySettingSafetyWarning.ModalResult.CANCEL)
+                if (res == PartialFactorySettingSafetyWarning.ModalResult.mrCancel)
                 {
                     // Cancel puts the snapshot back (a ReferenceInfo for the reference combo, a
                     // string otherwise), and the next change will prompt again.

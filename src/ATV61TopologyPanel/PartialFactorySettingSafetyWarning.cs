@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using GUILibraryInterfaces.DialogBox;
 using ArchitectureLayer.Architecture;
 using System;
-using GUILibraryInterfaces.WidgetInterfaceClasses;
 
 namespace ATV61TopologyPanel
 {
@@ -125,7 +124,7 @@ namespace ATV61TopologyPanel
         /// Returns mrNone when the kernel or the function manager brick is missing or the result is
         /// empty, mrError on any exception, and otherwise the first result element.
         /// </summary>
-        public static ModalResult ShowModal(IKernel kernel, object[] userData)
+        public static ModalResult ShowModal(IKernel kernel, params object[] userData)
         {
             ModalResult res = ModalResult.mrNone;
 
