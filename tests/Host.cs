@@ -61,6 +61,34 @@ static class Host
     }
 
     /// <summary>
+    /// Runs action and presses the named button of the warning dialog it opens; returns the
+    /// dialog's text, or null when no dialog opened.
+    /// </summary>
+    public static string Answer(string button, Action action)
+    {
+        string shown = null;
+        Timer timer = new Timer();
+        timer.Interval = 100;
+        timer.Tick += (sender, e) =>
+        {
+            foreach (Form window in Application.OpenForms.Cast<Form>().ToArray())
+            {
+                Control dialog = window.Controls.OfType<ATV61TopologyPanel.PartialFactorySettingSafetyWarning>().FirstOrDefault();
+                if (dialog != null)
+                {
+                    timer.Stop();
+                    shown = Find<Label>(dialog, "confirmationLabel").Text;
+                    Find<Button>(dialog, button).PerformClick();
+                }
+            }
+        };
+        timer.Start();
+        action();
+        timer.Dispose();
+        return shown;
+    }
+
+    /// <summary>
     /// Selects the item shown as text and raises SelectionChangeCommitted, as a click does.
     /// </summary>
     public static void Choose(ComboBox combo, string text)

@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using System.Reflection;
 using System.Windows.Forms;
+using ATV61TopologyPanel;
+using GUIDeviceLibrary.TopologyPanel.TopologyControls;
 using Xunit;
 using static Host;
 
@@ -22,5 +26,59 @@ public class TopologyPanelTests
         Assert.Equal(new[] { "None", "Resolver", "Universal", "Digital" }, Items(Find<ComboBox>(panel, "comboBoxEncoderSlot")));
         Assert.Equal("Conveyor line 4 ", Find<TextBox>(panel, "textBoxDeviceName").Text);
         Assert.True(Find<TextBox>(panel, "textBoxDeviceName").Enabled);
+    }
+}
+
+public class ModifyTopologyTests
+{
+    [Fact]
+    public void ModifyRestoresTheSavedTopologyWithOkOff()
+    {
+        var kernel = NewKernel();
+        var panel = Open(kernel, TopologyControl.TopologyEditionMode.MODIFY);
+
+        Assert.Equal("V2.3IEXX.Size5A", Find<ComboBox>(panel, "comboBoxVersion").Text);
+        Assert.False(Find<ComboBox>(panel, "comboBoxVersion").Enabled);
+        Assert.Equal("DRV750N4A", Find<ComboBox>(panel, "comboBoxReference").Text);
+        Assert.Equal("380-480V", Find<ComboBox>(panel, "cmbVoltage").Text);
+        Assert.Equal("7.5kW", Find<ComboBox>(panel, "cmbPower").Text);
+        Assert.Equal("IO extended", Find<ComboBox>(panel, "comboBoxSlot1").Text);
+        Assert.Equal("Resolver", Find<ComboBox>(panel, "comboBoxEncoderSlot").Text);
+        Assert.Equal("Pump drive 2", Find<TextBox>(panel, "textBoxDeviceName").Text);
+        Assert.False(Ok(kernel));
+
+        typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(Find<TextBox>(panel, "textBoxDeviceName"), new object[] { new KeyPressEventArgs('x') });
+        Assert.True(Ok(kernel));
+    }
+
+    [Fact]
+    public void ChangingTheReferenceAsksFirstAndCancelPutsTheOldOneBack()
+    {
+        var kernel = NewKernel();
+        var panel = Open(kernel, TopologyControl.TopologyEditionMode.MODIFY);
+        var reference = Find<ComboBox>(panel, "comboBoxReference");
+
+        string shown = Answer("btnCancel", () => Choose(reference, "DRV550N4A"));
+        Assert.StartsWith("Partial factory settings are going to set the drive", shown);
+        Assert.Equal("DRV750N4A", reference.Text);
+        Assert.False(Ok(kernel));
+
+        Assert.NotNull(Answer("btnOk", () => Choose(reference, "DRV550N4A")));
+        Assert.Equal("DRV550N4A", reference.Text);
+        Assert.Equal("5.5kW", Find<ComboBox>(panel, "cmbPower").Text);
+        Assert.True(Ok(kernel));
+
+        Assert.Null(Answer("btnOk", () => Choose(Find<ComboBox>(panel, "comboBoxEncoderSlot"), "Universal")));
+    }
+
+    [Fact]
+    public void WithoutTheFunctionManagerTheWarningIsNotShown()
+    {
+        var kernel = NewKernel();
+        kernel.ElementsProvider.Register("ATV61#FunctionModule#FunctionModule.DD.UserFunctions", new object());
+
+        Assert.Equal(PartialFactorySettingSafetyWarning.ModalResult.mrNone, PartialFactorySettingSafetyWarning.ShowModal(kernel, new List<string> { "text" }));
+        Assert.Equal(PartialFactorySettingSafetyWarning.ModalResult.mrNone, PartialFactorySettingSafetyWarning.ShowModal(null, new List<string> { "text" }));
     }
 }

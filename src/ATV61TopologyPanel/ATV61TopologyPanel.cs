@@ -1401,11 +1401,8 @@ namespace ATV61TopologyPanel
                     // Whenever the check leaves isPartialFactoryMsgShown false, whether the user
                     // cancelled or no difference was found, the filtering below is skipped.
                     // partialFCSCancelled then stays set until SetNotifierImages next runs and
-                    // reports the topology invalid once.
-                    if (isPartialFactoryMsgShown.Equals(false))
-                    {
-                        partialFCSCancelled = true;
-                    }
+                    // reports the topology invalid once, or until a later change is accepted.
+                    partialFCSCancelled = isPartialFactoryMsgShown.Equals(false);
                 }
             }
 
