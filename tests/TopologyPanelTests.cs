@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Reflection;
 using System.Windows.Forms;
 using ATV61TopologyPanel;
@@ -80,5 +83,45 @@ public class ModifyTopologyTests
 
         Assert.Equal(PartialFactorySettingSafetyWarning.ModalResult.mrNone, PartialFactorySettingSafetyWarning.ShowModal(kernel, new List<string> { "text" }));
         Assert.Equal(PartialFactorySettingSafetyWarning.ModalResult.mrNone, PartialFactorySettingSafetyWarning.ShowModal(null, new List<string> { "text" }));
+    }
+}
+
+public class DataFolderTests
+{
+    [Fact]
+    public void AMissingConfigurationIsReportedFatalAndThePanelStillOpens()
+    {
+        string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        var errors = new StringWriter();
+        TextWriter standardError = Console.Error;
+        Console.SetError(errors);
+        try
+        {
+            var panel = Open(NewKernel(folder));
+            Assert.Empty(Find<ComboBox>(panel, "comboBoxVersion").Items);
+        }
+        finally
+        {
+            Console.SetError(standardError);
+        }
+        Assert.Contains("FATAL: Reference configuration file is missing.", errors.ToString());
+    }
+
+    [Fact]
+    public void AZippedDataFolderIsReadFromAnExtractedCopyThatDestroyLayoutDeletes()
+    {
+        string zip = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".zip");
+        using (var archive = ZipFile.Open(zip, ZipArchiveMode.Create))
+        {
+            archive.CreateEntryFromFile(Path.Combine(Folder, "data", "TopologyFiles", "ReferenceFilterConfiguration.xml"), "data/TopologyFiles/ReferenceFilterConfiguration.xml");
+        }
+        var panel = Open(NewKernel(zip));
+        var copy = (string[])typeof(ATV61TopologyPanel.ATV61TopologyPanel).GetField("tempFileInformation", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+
+        Assert.Equal("V6.1IEXX", Find<ComboBox>(panel, "comboBoxVersion").SelectedItem);
+        Assert.True(File.Exists(copy[0]));
+        panel.DestroyLayout();
+        Assert.False(File.Exists(copy[0]));
+        panel.DestroyLayout();
     }
 }
