@@ -38,6 +38,10 @@ namespace GUIDeviceLibrary.TopologyPanel
 
         public TopologyPanel()
         {
+            panelTopologyActions.Name = "panelTopologyActions";
+            psButtonHelp.Name = "psButtonHelp";
+            psButtonCancel.Name = "psButtonCancel";
+            psButtonOK.Name = "psButtonOK";
             panelTopologyActions.Controls.Add(psButtonHelp);
             panelTopologyActions.Controls.Add(psButtonCancel);
             panelTopologyActions.Controls.Add(psButtonOK);

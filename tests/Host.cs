@@ -61,6 +61,14 @@ static class Host
     }
 
     /// <summary>
+    /// Clicks a button of a panel whose window is not shown.
+    /// </summary>
+    public static void Click(Control panel, string button)
+    {
+        typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<Button>(panel, button), new object[] { EventArgs.Empty });
+    }
+
+    /// <summary>
     /// Runs action and presses the named button of the warning dialog it opens; returns the
     /// dialog's text, or null when no dialog opened.
     /// </summary>

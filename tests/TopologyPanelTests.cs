@@ -19,7 +19,7 @@ public class TopologyPanelTests
 
         Assert.False(Ok(kernel));
         Assert.Equal("V6.1IEXX", Find<ComboBox>(panel, "comboBoxVersion").SelectedItem);
-        Assert.Equal(new[] { "All..", "DRV075M3", "DRV150N4", "DRV220N4" }, Items(Find<ComboBox>(panel, "comboBoxReference")));
+        Assert.Equal(new[] { "All..", "DRV075M3", "DRV150M3", "DRV150N4", "DRV220N4" }, Items(Find<ComboBox>(panel, "comboBoxReference")));
         Assert.Equal("All..", Find<ComboBox>(panel, "comboBoxReference").Text);
         Assert.Equal("All..", Find<ComboBox>(panel, "cmbVoltage").Text);
         Assert.Equal("All..", Find<ComboBox>(panel, "cmbPower").Text);
