@@ -16,6 +16,15 @@ public class ReferenceFilterUtilityTests
         return utility;
     }
 
+    static List<ReferenceInfo> Populate(ReferenceFilterUtility utility, string version, out List<string> powers, out List<string> voltages)
+    {
+        List<ReferenceInfo> references = null;
+        powers = null;
+        voltages = null;
+        utility.PopulateReferenceDependancies(version, ref references, ref powers, ref voltages);
+        return references;
+    }
+
     static string[] References(List<ReferenceInfo> list)
     {
         return list.Select(info => info.Reference).ToArray();
@@ -29,9 +38,8 @@ public class ReferenceFilterUtilityTests
         utility.PoplulateFirmwareVersions(ref versions);
         Assert.Equal(new[] { "All..", "V1.1IEXX", "V2.3IEXX.Size5A", "V1.7IEXX.VHP", "V2.5IEXX.WC", "V5.8IEXX", "V1.8IEXX.S387", "V6.3IEXX", "V6.6IEXX", "V6.1IEXX" }, versions);
 
-        List<ReferenceInfo> references = null;
-        List<string> powers = null, voltages = null;
-        utility.PopulateReferenceDependancies("V6.6IEXX", ref references, ref powers, ref voltages);
+        List<string> powers, voltages;
+        var references = Populate(utility, "V6.6IEXX", out powers, out voltages);
         Assert.Equal(new[] { "All..", "DRV150N4", "DRV750N4R", "DRV1100N4R" }, References(references));
         Assert.Equal(new[] { "All..", "1.5kW", "7.5kW", "11kW" }, powers);
         Assert.Equal(new[] { "All..", "380-480V" }, voltages);
@@ -44,11 +52,9 @@ public class ReferenceFilterUtilityTests
     public void AnUnknownVersionOffersEveryReferenceOnce()
     {
         var utility = Loaded();
-        List<ReferenceInfo> references = null;
-        List<string> powers = null, voltages = null;
-        utility.PopulateReferenceDependancies("V6.1IEXX", ref references, ref powers, ref voltages);
-        references = null;
-        utility.PopulateReferenceDependancies("V9.9IEXX", ref references, ref powers, ref voltages);
+        List<string> powers, voltages;
+        Populate(utility, "V6.1IEXX", out powers, out voltages);
+        var references = Populate(utility, "V9.9IEXX", out powers, out voltages);
 
         string[] names = References(references);
         Assert.Equal("All..", names[0]);
@@ -61,9 +67,8 @@ public class ReferenceFilterUtilityTests
     public void VoltageAndPowerFiltersKeepTheFullListWhenNothingMatches()
     {
         var utility = Loaded();
-        List<ReferenceInfo> references = null;
-        List<string> powers = null, voltages = null;
-        utility.PopulateReferenceDependancies("V6.1IEXX", ref references, ref powers, ref voltages);
+        List<string> powers, voltages;
+        Populate(utility, "V6.1IEXX", out powers, out voltages);
 
         Assert.Equal(new[] { "All..", "DRV150N4" }, References(utility.GetFilteredReferenceForSelectedVoltage("380-480V", "1.5kW")));
         Assert.Equal(new[] { "All..", "DRV150N4", "DRV220N4" }, References(utility.GetFilteredReferenceForSelectedVoltage("380-480V", "0.75kW")));
