@@ -61,6 +61,7 @@ public class ReferenceFilterUtilityTests
         Assert.Single(names, "All..");
         Assert.Equal(names.Distinct(), names);
         Assert.Equal(16, names.Length);
+        Assert.Equal(16, Populate(utility, "V6.6", out powers, out voltages).Count);
     }
 
     [Fact]

@@ -182,7 +182,7 @@ namespace ATV61TopologyPanel
                 }
                 //'|' seperated firmware version case
                 else if (fwReferenceInfo.FirmWareVersion.Contains("|") &&
-                    fwReferenceInfo.FirmWareVersion.Contains(selectedFirmware))
+                    Array.IndexOf(fwReferenceInfo.FirmWareVersion.Split('|'), selectedFirmware) >= 0)
                 {
                     refInfoList = fwReferenceInfo.ReferenceInfoCollection;
                     break;
