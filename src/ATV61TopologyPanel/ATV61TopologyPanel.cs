@@ -268,6 +268,7 @@ namespace ATV61TopologyPanel
         string currentEncoderValue = string.Empty;
         string currentPowerValue = string.Empty;
         string currentVoltageValue = string.Empty;
+        string currentVersionValue = string.Empty;
 
         private ReferenceInfo currentReferenceValue;
         
@@ -571,6 +572,10 @@ namespace ATV61TopologyPanel
                 if (cmbVoltage.SelectedItem != null)
                 {
                     this.currentVoltageValue = cmbVoltage.SelectedItem.ToString();
+                }
+                if (comboBoxVersion.SelectedItem != null)
+                {
+                    this.currentVersionValue = comboBoxVersion.SelectedItem.ToString();
                 }
         }
 
@@ -1312,6 +1317,10 @@ namespace ATV61TopologyPanel
             else if (cmbBox.Name == "cmbVoltage")
             {
                 curVal = this.currentVoltageValue;
+            }
+            else if (cmbBox.Name == "comboBoxVersion")
+            {
+                curVal = this.currentVersionValue;
             }
             //Do the data comparison here.
             if (cmbBox.SelectedItem != null)
