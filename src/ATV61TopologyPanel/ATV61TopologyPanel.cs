@@ -594,8 +594,8 @@ namespace ATV61TopologyPanel
                     xmlConfigFilePath = tempFileInformation[0];
                 }
                 Trace.WriteLine("TOPO LOADING: xmlConfigFilePath: " + xmlConfigFilePath);
-                // A missing configuration file is reported as FATAL, and no firmware or reference
-                // lists are loaded.
+                // A missing or unreadable configuration file is reported as FATAL, and no firmware
+                // or reference lists are loaded.
                 if (File.Exists(xmlConfigFilePath))
                 {
                     referenceFilterUtility.LoadReferenceDependancies(xmlConfigFilePath);
@@ -606,13 +606,16 @@ namespace ATV61TopologyPanel
                         this.PoplulateFirmwareVersions();
                         this.PopulateReferenceDependancies(referenceFilterUtility.FirmWareReferenceInfoMapping.DefaultSelectedFirmWare);
                     }
+                    else
+                        kernel.ServicesManager.NotifyError(ErrorLevel.FATAL, Properties.Resources.REF_CONFIG_FILE_MISSING);
                     labelInformation.Visible = false;
                 }
                 else                
                     kernel.ServicesManager.NotifyError(ErrorLevel.FATAL, Properties.Resources.REF_CONFIG_FILE_MISSING);                
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                kernel.ServicesManager.NotifyError(ErrorLevel.FATAL, ex.Message);
             }
         }
 

@@ -72,9 +72,10 @@ namespace ATV61TopologyPanel
                 {
                     XmlSerializer reader =
                          new XmlSerializer(typeof(FirmwareReferenceInfoCollection));
-                    StreamReader file = new StreamReader(xmlFilePath, Encoding.UTF8);
-                    FirmWareReferenceInfoMapping = reader.Deserialize(file) as FirmwareReferenceInfoCollection;
-                    file.Close();
+                    using (StreamReader file = new StreamReader(xmlFilePath, Encoding.UTF8))
+                    {
+                        FirmWareReferenceInfoMapping = reader.Deserialize(file) as FirmwareReferenceInfoCollection;
+                    }
 
                     if(FirmWareReferenceInfoMapping!=null)
                     {
@@ -312,7 +313,7 @@ namespace ATV61TopologyPanel
             foreach (ReferenceInfo refInfo in refList)
             {
                 //Adding refinfo which matches with current power or curremt power is 'All' wildcard
-                if (refInfo.Power == currentPower || refInfo.Voltage == DEFAULT_ALL)
+                if (refInfo.Power == currentPower || refInfo.Power == DEFAULT_ALL)
                 {
                     filteredList.Add(refInfo);
                 }
