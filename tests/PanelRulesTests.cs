@@ -49,6 +49,20 @@ public class NarrowingTests
         Assert.Equal(new[] { "All..", "DRV150N4", "DRV220N4F" }, Items(Find<ComboBox>(panel, "comboBoxReference")));
         panel.FindForm().Close();
     }
+
+    [Fact]
+    public void AVersionKeepsTheChosenReferenceItListsBesideAListedVersionItIsPartOf()
+    {
+        string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "data", "TopologyFiles")).FullName;
+        File.WriteAllText(Path.Combine(folder, "ReferenceFilterConfiguration.xml"), File.ReadAllText(Path.Combine(Folder, "data", "TopologyFiles", "ReferenceFilterConfiguration.xml"))
+            .Replace(">V1.8IEXX.S387<", ">V1.8IEXX.S387|V5.8IEXX.S387<"));
+        var panel = Open(NewKernel(Path.GetDirectoryName(Path.GetDirectoryName(folder))));
+        var reference = Find<ComboBox>(panel, "comboBoxReference");
+
+        Choose(reference, "DRV150N4");
+        Choose(Find<ComboBox>(panel, "comboBoxVersion"), "V5.8IEXX");
+        Assert.Equal("DRV150N4", reference.Text);
+    }
 }
 
 public class SlotTests

@@ -1575,7 +1575,7 @@ namespace ATV61TopologyPanel
                             else if (fwRefInfo.FirmWareVersion.Contains("|"))
                             {
                                 //for ATV71/ATV91
-                                if (fwRefInfo.FirmWareVersion.Contains(selectedFirmWareVersion))
+                                if (Array.IndexOf(fwRefInfo.FirmWareVersion.Split('|'), selectedFirmWareVersion) >= 0)
                                 {
                                     if (fwRefInfo.ReferenceInfoCollection.Contains(referenceInfo))
                                     {
